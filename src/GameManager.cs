@@ -92,6 +92,7 @@ public class GameManager : MonoBehaviour
     [ContextMenu("ClearPrefs")]
     private void ClearPrefs()
     {
+        PlayerPrefs.DeleteAll();
     }
 
     private Scenes _target_scene;
@@ -189,7 +190,7 @@ public class GameManager : MonoBehaviour
 
     private  void Start() {
         Init();
-        LayoutTransition(Scenes.Menu);
+        LayoutTransition(Scenes.Splash);
 
         GoogleAnalytics.Instance.LogEvent("StartApplication", "StartApplication");
     }
@@ -300,6 +301,16 @@ public class GameManager : MonoBehaviour
 
     public void LayoutBack()
     {
+        if (gSceneName == Scenes.Playground)
+        {
+            // The fade runs on scaled time, so a paused round is resumed before it is left.
+            Pause(false);
+            LayoutTransition(Scenes.Menu);
+        }
+        else if (gSceneName == Scenes.Menu)
+        {
+            ExitGame();
+        }
     }
     public void SceneTransition(bool open, TweenCallback callback)
     {
@@ -383,8 +394,6 @@ public class GameManager : MonoBehaviour
                 // Call Garbage collect
                 System.GC.Collect();
 
-
-                ShowRateMe(from, to);
 
                 onScreenObscured(from, to);
 

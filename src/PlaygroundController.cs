@@ -124,9 +124,12 @@ public class PlaygroundController : BaseController
 	public GameObject Finger;
 	public Transform FingerTr;
 
+	private float startSpeed;
+
 	void Awake ()
 	{
 		Instance = this;
+		startSpeed = Movespeed;
 	}
 
 	private bool hide_banner_on_dialogs;
@@ -296,7 +299,7 @@ public class PlaygroundController : BaseController
 	{
 		Vector2 size = AdmobAd.Instance ().GetAdSizeInPixels(AdmobAd.BannerAdType.Universal_Banner_320x50);
 
-		if (AdmobManager.Instance.isAdvertsDisabled) {
+		if (ManagerGoogle.Instance.IsAdmobDisabled ()) {
 			size = Vector2.zero;
 		} else {
 			size = Vector2.zero;
@@ -321,6 +324,25 @@ public class PlaygroundController : BaseController
 
 
 	public override void Init (){
+		// A round starts as the first did, whatever the last one left.
+		gameover = false;
+		Score = 0;
+		ScoreAdd (0);
+		Movespeed = startSpeed;
+		PopavPidryat = 0;
+		PromazavPidryat = 0;
+		misclickCounter = 0;
+		ClosestObj = null;
+		GameOverUI.SetActive (false);
+		GameOverFade.SetActive (false);
+		PauseFade.SetActive (false);
+		PauseUI.SetActive (false);
+		pauseInProgress = false;
+		foreach (GameObject block in Blocks) {
+			block.GetComponent<BlockScr> ().Active = false;
+			block.SetActive (false);
+		}
+
 		// counterLaunch increases at most once per GameManager first-init, so the tutorial shows
 		// while it stays under 5.
 		if (counterLaunch < 5) {
@@ -412,7 +434,13 @@ public class PlaygroundController : BaseController
         AudioController.PlayStream(SoundsSource1, GameOverSound, false);
 
         GameOverUI.SetActive(true);
+		GameOverFade.SetActive(true);
 		DOVirtual.DelayedCall (1f, () => {
+			GameOverScore.text = Score.ToString ();
+			if (Score > BestScore) {
+				BestScore = Score;
+				PlayerPrefs.SetFloat ("BestScore", BestScore);
+			}
 		}); 
 
 	}
@@ -700,6 +728,7 @@ public class PlaygroundController : BaseController
 			{
 				ClosestObj = Blocks[targetIndex];
 				preTargetIndex = targetIndex;
+				LightUpHole();
 				if (showTutorial)
 				{
 					Blocks[targetIndex].GetComponent<BlockScr>().Tutorial = true;
@@ -720,6 +749,26 @@ public class PlaygroundController : BaseController
 			GenareteBlock ();
 		}
 
+	}
+
+	/// <summary>
+	/// Stops or resumes play with the pause screen; its tweens run on unscaled time, as play is stopped.
+	/// </summary>
+	public void ShowPause(bool show) {
+		if (pauseInProgress)
+			return;
+		pauseInProgress = true;
+		GameManager.Instance.Pause (show);
+		SpriteRenderer fade = PauseFade.GetComponent<SpriteRenderer> ();
+		if (show) {
+			PauseFade.SetActive (true);
+			PauseUI.SetActive (true);
+			PauseUI.transform.localScale = Vector3.one;
+			fade.DOFade (0.6f, 0.3f).SetUpdate (true).OnComplete (cd);
+		} else {
+			fade.DOFade (0f, 0.3f).SetUpdate (true).OnComplete (ce);
+			PauseUI.transform.DOScale (Vector3.zero, 0.3f).SetUpdate (true).OnComplete (cf);
+		}
 	}
 
     void cd()

@@ -1,0 +1,9 @@
+public class MenuController : BaseController
+{
+	public static MenuController Instance;
+
+	void Awake ()
+	{
+		Instance = this;
+	}
+}
