@@ -23,6 +23,7 @@ public class Player
 
 	public Player (int seed)
 	{
+		// A scene built before this one (as in the tests) is closed first.
 		foreach (GameObject g in GameObject.all.ToArray ())
 			if (g.transform.parent == null)
 				g.SetActive (false);
