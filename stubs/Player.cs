@@ -236,12 +236,12 @@ public class Player
 				Vector3 size = r.bounds.size * (Screen.width / GetScreen.width);
 				Console.WriteLine ("{0}: sprite {1} at {2:F0},{3:F0} size {4:F0}x{5:F0} alpha {6:0.##}", g.name, r.sprite.name, at.x, at.y, size.x, size.y, r.color.a);
 			}
-			if (g.GetComponent<Text> () != null)
-				Console.WriteLine ("{0}: text \"{1}\" at {2:F0},{3:F0}", g.name, g.GetComponent<Text> ().text, at.x, at.y);
-			if (g.GetComponent<AudioSource> () != null && g.GetComponent<AudioSource> ().isPlaying)
-				Console.WriteLine ("{0}: playing {1}", g.name, g.GetComponent<AudioSource> ().clip.name);
-			if (g.GetComponent<SkeletonAnimation> () != null)
-				Console.WriteLine ("{0}: animation {1}", g.name, g.GetComponent<SkeletonAnimation> ().AnimationState.Current);
+			if (g.GetComponent<Text> () is Text text)
+				Console.WriteLine ("{0}: text \"{1}\" at {2:F0},{3:F0}", g.name, text.text, at.x, at.y);
+			if (g.GetComponent<AudioSource> () is AudioSource source && source.isPlaying)
+				Console.WriteLine ("{0}: playing {1}", g.name, source.clip.name);
+			if (g.GetComponent<SkeletonAnimation> () is SkeletonAnimation skeleton)
+				Console.WriteLine ("{0}: animation {1}", g.name, skeleton.AnimationState.Current);
 		}
 	}
 }
