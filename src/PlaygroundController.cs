@@ -578,6 +578,7 @@ public class PlaygroundController : BaseController
 	public void PassedBy() {
 		ClosestObj.SetActive (false);
 		PromazavPidryat++;
+		PopavPidryat = 0;
 		ChangeTarget ();
 		MinusLife ();
 		PlayerSpineSequenceController.Instance.AddBadAnimation ();
