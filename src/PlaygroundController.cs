@@ -765,25 +765,25 @@ public class PlaygroundController : BaseController
 			PauseFade.SetActive (true);
 			PauseUI.SetActive (true);
 			PauseUI.transform.localScale = Vector3.one;
-			fade.DOFade (0.6f, 0.3f).SetUpdate (true).OnComplete (cd);
+			fade.DOFade (0.6f, 0.3f).SetUpdate (true).OnComplete (OnPauseShown);
 		} else {
-			fade.DOFade (0f, 0.3f).SetUpdate (true).OnComplete (ce);
-			PauseUI.transform.DOScale (Vector3.zero, 0.3f).SetUpdate (true).OnComplete (cf);
+			fade.DOFade (0f, 0.3f).SetUpdate (true).OnComplete (OnPauseHidden);
+			PauseUI.transform.DOScale (Vector3.zero, 0.3f).SetUpdate (true).OnComplete (HidePauseUI);
 		}
 	}
 
-    void cd()
+    void OnPauseShown()
     {
         pauseInProgress = false;
     }
 
-    void ce()
+    void OnPauseHidden()
     {
         PauseFade.SetActive(false);
         pauseInProgress = false;
     }
 
-	void cf()
+	void HidePauseUI()
 	{
 		PauseUI.SetActive (false);
 	}
