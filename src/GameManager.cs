@@ -202,8 +202,7 @@ public class GameManager : MonoBehaviour
         System.Array A = System.Enum.GetValues(typeof(T));
         // Range is exclusive of its max, so every enum value can be picked; with the five Scenes
         // values the index is 0 to 4.
-        T V = (T)A.GetValue(UnityEngine.Random.Range(0, A.Length));
-        return V;
+        return (T)A.GetValue(UnityEngine.Random.Range(0, A.Length));
     }
 
 

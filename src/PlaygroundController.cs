@@ -211,7 +211,7 @@ public class PlaygroundController : BaseController
 
 		// Starts at 1 because dividers go only between lanes: 4 lanes get 3 lines.
 		for (int i = 1; i < LinesCount; i++) {
-			GameObject line = (GameObject)Instantiate (LinePrefab);
+			GameObject line = Instantiate (LinePrefab);
 			SpriteRenderer tmp = line.GetComponent<SpriteRenderer> ();
 			tmp.DOFade (0.1f, 0);
 			line.transform.position = new Vector3 (GetScreen.left + lineLength * i, Table.transform.position.y, -1.5f);
@@ -428,7 +428,6 @@ public class PlaygroundController : BaseController
 
 	void ShowGameOver()
 	{
-        float time = 1;
 		AudioController.StopStream (SoundsController.Instance.MusicSource);
         AudioController.PlayStream(SoundsSource, ApploudismentSound, false);
         AudioController.PlayStream(SoundsSource1, GameOverSound, false);
@@ -455,7 +454,7 @@ public class PlaygroundController : BaseController
 		if (Blocks.Length <= 0) {
 			Blocks = new GameObject[20];
 			for (int i = 0; i < Blocks.Length; i++) {
-				Blocks [i] = (GameObject)Instantiate (BlockPrefab);
+				Blocks [i] = Instantiate (BlockPrefab);
 				Blocks [i].name = "block " + i.ToString ();
 				Blocks [i].SetActive (false);
 				Blocks [i].transform.parent = BlockParent;
@@ -492,10 +491,9 @@ public class PlaygroundController : BaseController
 	void GenareteBlock() {
 		BlocksGenereted++;
 
-		GameObject tmp = null;
 		// blockIndex walks the ring ahead of targetIndex; if more than 20 blocks are live, the
 		// oldest is reused.
-		tmp = Blocks[blockIndex];
+		GameObject tmp = Blocks[blockIndex];
 
 		int index = GetNextLine();
 
@@ -517,7 +515,6 @@ public class PlaygroundController : BaseController
 		TmpBlockScr.Active = true;
 		TmpBlockScr.SetLine (index);
 		TmpTransform.localScale = new Vector3 (BlockScale, 1, 1);
-		Color c = SpriteRend.color;
 		SpriteRend.sprite = BlockSprites [index];
 		TmpBlockScr.GlowRend.sprite = BlockSprites [index];
 		// Spawns just below the screen so the block rises into view.
@@ -648,8 +645,7 @@ public class PlaygroundController : BaseController
 	{
 		ClosestObj.GetComponent<BlockScr> ().Active = false;
 
-        GameObject star = Stars[StarsCounter].gameObject;
-		star.transform.position = Transf.position;
+		Stars[StarsCounter].transform.position = Transf.position;
 		Stars [StarsCounter].Play ();
 		StarsCounter++;
 		Transf.DOScale (Vector3.zero, 0.3f).SetEase (Ease.InBack).OnComplete(() => {
