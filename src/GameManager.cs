@@ -199,10 +199,10 @@ public class GameManager : MonoBehaviour
     // Return a random value from given enum
     public static T GetRandomEnum<T>()
     {
-        System.Array A = System.Enum.GetValues(typeof(T));
+        System.Array values = System.Enum.GetValues(typeof(T));
         // Range is exclusive of its max, so every enum value can be picked; with the five Scenes
         // values the index is 0 to 4.
-        return (T)A.GetValue(UnityEngine.Random.Range(0, A.Length));
+        return (T)values.GetValue(UnityEngine.Random.Range(0, values.Length));
     }
 
 

@@ -203,11 +203,11 @@ public class PlaygroundController : BaseController
 		float sprWidth = Backgrounds [0].GetComponent<SpriteRenderer> ().bounds.size.x;
 		float ScaleMlt = scrWidth / sprWidth;
 
-		float holeWidth = LinePrefab.GetComponent<SpriteRenderer> ().bounds.size.y;
+		float lineHeight = LinePrefab.GetComponent<SpriteRenderer> ().bounds.size.y;
 
 		// Ratio of the height from screen bottom up to the table over one line sprite's height,
 		// used as the y scale so dividers span that distance.
-		float scrHalfHeight = (Table.transform.position.y - GetScreen.bottom) / holeWidth;
+		float lineScaleY = (Table.transform.position.y - GetScreen.bottom) / lineHeight;
 
 		// Starts at 1 because dividers go only between lanes: 4 lanes get 3 lines.
 		for (int i = 1; i < LinesCount; i++) {
@@ -219,7 +219,7 @@ public class PlaygroundController : BaseController
 
 			Vector3 RectScale = line.transform.localScale;
 			RectScale.x = ScaleMlt;
-			RectScale.y = scrHalfHeight;
+			RectScale.y = lineScaleY;
 			line.transform.localScale = RectScale;
 		}
 
@@ -250,9 +250,9 @@ public class PlaygroundController : BaseController
 			HolesRend.Add (Holeobj.GetComponent<SpriteRenderer> ());
 		}
 
-		float holeWidth = HolePrefab.GetComponent<SpriteRenderer> ().bounds.size.y;
+		float holeHeight = HolePrefab.GetComponent<SpriteRenderer> ().bounds.size.y;
 
-		float YholePos = Table.transform.position.y - holeWidth*0.25f;
+		float YholePos = Table.transform.position.y - holeHeight*0.25f;
 		float scrWitht = GetScreen.width;
 		float sprWidth = Backgrounds [0].GetComponent<SpriteRenderer> ().bounds.size.x;
 		float ScaleMlt = scrWitht / sprWidth;
@@ -532,9 +532,9 @@ public class PlaygroundController : BaseController
 	/// Returns true only when the tap hits the target block's lane while it is still active; with
 	/// no target a tap is ignored.
 	/// </summary>
-	public bool CheckTheLine(int param) {
+	public bool CheckTheLine(int tappedLine) {
 		if (ClosestObj != null) {
-			if (Blocks [targetIndex].GetComponent<BlockScr> ().GetLine () == param) {
+			if (Blocks [targetIndex].GetComponent<BlockScr> ().GetLine () == tappedLine) {
 				if (Blocks [targetIndex].GetComponent<BlockScr> ().Active) {
 					GoodClick ();
 					return true;
