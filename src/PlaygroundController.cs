@@ -71,12 +71,12 @@ public class PlaygroundController : BaseController
 	/// <summary>
 	/// Count of consecutive hits; reset to zero by any miss.
 	/// </summary>
-	private int PopavPidryat = 0;
+	private int HitsInARow = 0;
 	/// <summary>
 	/// Count of consecutive misses or pass-bys; reset to zero by a hit, and any nonzero value slows
 	/// play in CorrectSpeed.
 	/// </summary>
-	private int PromazavPidryat = 0;
+	private int MissesInARow = 0;
 
 	public List<ParticleSystem> Stars = new List<ParticleSystem> ();
 	public List<HoleScr> Holes = new List<HoleScr> ();
@@ -329,8 +329,8 @@ public class PlaygroundController : BaseController
 		Score = 0;
 		ScoreAdd (0);
 		Movespeed = startSpeed;
-		PopavPidryat = 0;
-		PromazavPidryat = 0;
+		HitsInARow = 0;
+		MissesInARow = 0;
 		misclickCounter = 0;
 		ClosestObj = null;
 		GameOverUI.SetActive (false);
@@ -552,8 +552,8 @@ public class PlaygroundController : BaseController
 
 	void MissClick() {
 		MinusLife ();
-		PromazavPidryat++;
-		PopavPidryat = 0;
+		MissesInARow++;
+		HitsInARow = 0;
 		// Shows the tutorial finger on the next three speed corrections.
 		misclickCounter = 3;
 		PlayerSpineSequenceController.Instance.MissClickAnimation ();
@@ -561,8 +561,8 @@ public class PlaygroundController : BaseController
 	}
 
 	void GoodClick() {
-		PopavPidryat++;
-		PromazavPidryat = 0;
+		HitsInARow++;
+		MissesInARow = 0;
 		GoodEffect (ClosestObj.transform);
 		ChangeTarget ();
 		if (showTutorial)
@@ -574,8 +574,8 @@ public class PlaygroundController : BaseController
 
 	public void PassedBy() {
 		ClosestObj.SetActive (false);
-		PromazavPidryat++;
-		PopavPidryat = 0;
+		MissesInARow++;
+		HitsInARow = 0;
 		ChangeTarget ();
 		MinusLife ();
 		PlayerSpineSequenceController.Instance.AddBadAnimation ();
@@ -673,8 +673,8 @@ public class PlaygroundController : BaseController
 			Finger.SetActive (false);
 		}
 
-		if (PopavPidryat != 0) {
-			if (PopavPidryat % 3 == 0) {
+		if (HitsInARow != 0) {
+			if (HitsInARow % 3 == 0) {
 				LightController.Instance.CenterLight.OnScreen (true);
 			}
 		}
@@ -691,22 +691,22 @@ public class PlaygroundController : BaseController
 		if (Movespeed > 4.5f) {
 			step = 0.1f;
 		}
-		if (PopavPidryat != 0) {
+		if (HitsInARow != 0) {
 				
-			if (PopavPidryat % count == 0) {
+			if (HitsInARow % count == 0) {
 
 				PlayerSpineSequenceController.Instance.AddGoodAnimation ();
 			}
 		}
 
-		if (PopavPidryat != 0) {
+		if (HitsInARow != 0) {
 			// Speeds up every 10th consecutive hit, never reaching SpeedUpLimt.
-			if (PopavPidryat%10==0 && Movespeed + step < SpeedUpLimt) {
+			if (HitsInARow%10==0 && Movespeed + step < SpeedUpLimt) {
 				Movespeed += step;
 			}
 		}
 
-		if(PromazavPidryat != 0) {
+		if(MissesInARow != 0) {
 			LightController.Instance.CenterLight.OnScreen (false);
 			// Any miss streak cuts speed by a quarter, e.g. 4 to 3, unless that would fall to
 			// SpeedDownLimit or below.
